@@ -7,13 +7,13 @@ namespace Dictionary
 {
     class Program
     {
-        static string metricsDirectory = @"\Metrics\";
+        static string metricsDirectory = @"/Metrics/";
         static string wordCountByLength = "WordCountByLength.txt";
         static string orderedFrequencyByLength = "OrderedFrequencyByLength.txt";
 
-        static string wordByLengthDirectory = @"\WordsByLength\";
+        static string wordByLengthDirectory = @"/WordsByLength/";
         static string wordByLength = @"{0}.txt";
-        static string completeFile = @"\complete.txt";
+        static string completeFile = @"/complete.txt";
         static CompletionState completionState = CompletionState.None;
 
         [Flags]
