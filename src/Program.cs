@@ -136,7 +136,7 @@ namespace Dictionary
                 }
                 else
                 {
-                    if (!File.Exists(completeFile))
+                    if ((completionState & CompletionState.ExtractWordsByLength) != CompletionState.ExtractWordsByLength)
                     {
                         // delete all files in this folder.
                         foreach (string file in Directory.GetFiles(wordByLengthDirectory))
@@ -153,7 +153,7 @@ namespace Dictionary
 
                 using (StreamReader stream = new StreamReader("words.english.txt"))
                 {
-                    string content = stream.ReadToEnd().Trim();
+                    string content = stream.ReadToEnd().Trim().Replace("\r\n", "\n");
                     string[] words = content.Split(new char[] { '\n' });
 
                     // split by length first

@@ -16,6 +16,11 @@ namespace Dictionary.Tests
             Assert.Equal(new[] { "cat", "dog", "ant" }, File.ReadAllLines(Path.Combine(folder, "WordsByLength", "03.txt")));
             Assert.Equal(new[] { "bird" }, File.ReadAllLines(Path.Combine(folder, "WordsByLength", "04.txt")));
             Assert.Equal(new[] { "mouse" }, File.ReadAllLines(Path.Combine(folder, "WordsByLength", "05.txt")));
+
+            // Windows line endings
+            folder = run("cat\r\ndog\r\n");
+
+            Assert.Equal(new[] { "03.txt" }, Directory.GetFiles(Path.Combine(folder, "WordsByLength")).Select(Path.GetFileName));
         }
 
         [Fact]
@@ -45,6 +50,18 @@ namespace Dictionary.Tests
             Assert.Equal(new[] { "03: 2" }, sortedLines(folder, "WordCountByLength.txt"));
             Assert.Equal("ExtractWordsByLength, DetermineWordCountsByLength", File.ReadAllText(Path.Combine(folder, "complete.txt")).Trim());
             Assert.Single(sortedLines(folder, "OrderedFrequencyByLength.txt"));
+        }
+
+        [Fact]
+        public void RunAfterInterruptedExtractionStartsItOver()
+        {
+            string folder = Directory.CreateTempSubdirectory("dictionary-").FullName;
+            Directory.CreateDirectory(Path.Combine(folder, "WordsByLength"));
+            File.WriteAllText(Path.Combine(folder, "WordsByLength", "03.txt"), "cat\n");
+            File.WriteAllText(Path.Combine(folder, "complete.txt"), "0\n");
+            run("cat\ndog\n", folder);
+
+            Assert.Equal(new[] { "cat", "dog" }, File.ReadAllLines(Path.Combine(folder, "WordsByLength", "03.txt")));
         }
 
         // writes words.english.txt into the folder (a new temp folder if none) and runs the program there
